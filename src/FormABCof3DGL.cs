@@ -104,12 +104,12 @@ namespace ABCof3DGL
             if (viewportW < viewportH)
             {
                 aspRatio = (double)viewportH / viewportW;
-                Gl.glOrtho(-winX, winX, -winY * aspRatio, winY * aspRatio, -4.0, 4.0);
+                Gl.glOrtho(-winX, winX, -winY * aspRatio, winY * aspRatio, -10.0, 10.0);
             }
             else
             {
                 aspRatio = (double)viewportW / viewportH;
-                Gl.glOrtho(-winX * aspRatio, winX * aspRatio, -winY, winY, -4.0, 4.0);
+                Gl.glOrtho(-winX * aspRatio, winX * aspRatio, -winY, winY, -10.0, 10.0);
             }
             Gl.glMatrixMode(Gl.GL_MODELVIEW);    // To operate on model-view matrix
             Gl.glLoadIdentity();                 // Reset

@@ -8,19 +8,25 @@ namespace ABCof3DGL.Tests
 {
     public class FormABCof3DGLTests
     {
-        // Row(): read back a row of RGB pixels, width wide, across the sphere that glControl_Paint draws
-        // at x along its axis turned 80 degrees about y
-        static float[] Row(double x, int width)
+        // Model(): the model-view matrix whose x axis glControl_Paint draws the spheres along, turned 80 degrees about y
+        static double[] Model()
         {
             double[] model = new double[16];
-            double[] projection = new double[16];
-            int[] viewport = new int[4];
-            double winX, winY, winZ;
-
             Gl.glPushMatrix();
             Gl.glRotated(80.0, 0.0, 1.0, 0.0);
             Gl.glGetDoublev(Gl.GL_MODELVIEW_MATRIX, model);
             Gl.glPopMatrix();
+            return model;
+        }
+
+        // Row(): read back a row of RGB pixels, width wide, across the sphere drawn at x along that axis
+        static float[] Row(double x, int width)
+        {
+            double[] model = Model();
+            double[] projection = new double[16];
+            int[] viewport = new int[4];
+            double winX, winY, winZ;
+
             Gl.glGetDoublev(Gl.GL_PROJECTION_MATRIX, projection);
             Gl.glGetIntegerv(Gl.GL_VIEWPORT, viewport);
             Glu.gluProject(x, 0.0, 0.0, model, projection, viewport, out winX, out winY, out winZ);
@@ -68,7 +74,7 @@ namespace ABCof3DGL.Tests
         }
 
         [Fact]
-        public void ResizeFitsViewportToClientWithOneScaleForXAndY()
+        public void ResizeFitsViewportToClientWithOneScaleForXAndYAndWholeWireSphereInDepth()
         {
             using (FormABCof3DGL form = new FormABCof3DGL())
             {
@@ -85,6 +91,10 @@ namespace ABCof3DGL.Tests
                     Gl.glGetDoublev(Gl.GL_PROJECTION_MATRIX, projection);
                     Assert.Equal(new[] { 0, 0, size.Width, size.Height }, viewport);
                     Assert.Equal(projection[0] * size.Width, projection[5] * size.Height, 4);   // GL keeps the matrix in floats
+                    double[] model = Model();
+                    double z = model[2] * 2.0 + model[14];    // eye z of the wire sphere's centre, radius 1.3
+                    Assert.InRange(projection[10] * (z - 1.3) + projection[14], -1.0, 1.0);
+                    Assert.InRange(projection[10] * (z + 1.3) + projection[14], -1.0, 1.0);
                 }
             }
         }
