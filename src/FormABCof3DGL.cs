@@ -126,6 +126,7 @@ namespace ABCof3DGL
             Glu.gluQuadricDrawStyle(quad, Glu.GLU_FILL); // solid sphere
             Glu.gluQuadricNormals(quad, Glu.GLU_SMOOTH); // smooth shaded
             Glu.gluSphere(quad, radius, slices, stacks); // Draw sphere
+            Glu.gluDeleteQuadric(quad);                 // Release the quadric obj
         }
         public void WireSphere(double radius, int slices, int stacks)
         {
@@ -135,6 +136,7 @@ namespace ABCof3DGL
             Gl.glPushMatrix();                    // Save the current transformation
             Gl.glRotated(120.0, 1.0, 0.0, 0.0);  // Rotation for tilted sphere
             Glu.gluSphere(quad, radius, slices, stacks); // Draw sphere
+            Glu.gluDeleteQuadric(quad);                 // Release the quadric obj
 
             Gl.glPopMatrix();            // Restore the old transform
         }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -42,7 +43,7 @@ namespace ABCof3DGL.Tests
         }
 
         [Fact]
-        public void StartDrawsLitSolidSphereAndWireSphereOnBlack()
+        public void StartDrawsLitSolidSphereAndWireSphereOnBlackWithoutLeakingQuadrics()
         {
             using (FormABCof3DGL form = new FormABCof3DGL())
             {
@@ -70,6 +71,24 @@ namespace ABCof3DGL.Tests
                 }
                 Assert.True(line && gap, "wire sphere " + string.Join(",", wire));
                 Assert.Equal(new float[3], corner);
+
+                // each draw releases its quadric: after a warm-up, 50,000 more draws of each sphere keep within 2 MiB
+                Process process = Process.GetCurrentProcess();
+                long before = 0;
+                for (int i = -1000; i < 50000; i++)
+                {
+                    if (i == 0)
+                    {
+                        process.Refresh();
+                        before = process.WorkingSet64;
+                    }
+                    form.Sphere(1.3f, 3, 2);
+                    form.WireSphere(1.3f, 3, 2);
+                    if (i % 100 == 0)
+                        Gl.glFinish();    // lets Mesa release the commands it has drawn
+                }
+                process.Refresh();
+                Assert.True(process.WorkingSet64 - before < 2 << 20, "grew " + (process.WorkingSet64 - before) + " bytes");
             }
         }
 
