@@ -94,8 +94,8 @@ namespace ABCof3DGL
         
         private void FormABCof3DGL_Resize(object sender, System.EventArgs e)
         {
-            viewportW = (int)ClientRectangle.Width;
-            viewportH = (int)ClientRectangle.Height;
+            viewportW = ClientRectangle.Width;
+            viewportH = ClientRectangle.Height;
             Gl.glViewport(0, 0, viewportW, viewportH);
 
             Gl.glMatrixMode(Gl.GL_PROJECTION);   // To operate on the projection matrix
